@@ -1,11 +1,16 @@
 #!/usr/bin/env bash
-# 安装缺少的软件，运行全部测试
+# 安装缺少的软件，载入数据库，构建网站，运行全部测试
 set -e
 cd "$(dirname "$0")"
 
-if ! command -v mono > /dev/null; then
+missing=""
+command -v mono > /dev/null || missing="mono-complete"
+ls /usr/lib/postgresql/*/bin/postgres > /dev/null 2>&1 || missing="$missing postgresql"
+if [ -n "$missing" ]; then
     apt-get update
-    DEBIAN_FRONTEND=noninteractive apt-get install -y mono-complete
+    DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
 
+bash 002_ObreLorPermission/db/setup.sh
+dotnet build 002_ObreLorPermission/src/ObreLor.Permission.csproj
 dotnet test tests/Security.Tests.csproj
