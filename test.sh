@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# 安装缺少的软件，载入数据库，构建网站，运行全部测试
+# 安装缺少的软件，载入数据库，构建并启动网站，运行全部测试，最后结束网站
 set -e
 cd "$(dirname "$0")"
 
@@ -12,5 +12,6 @@ if [ -n "$missing" ]; then
 fi
 
 bash 002_ObreLorPermission/db/setup.sh
-dotnet build 002_ObreLorPermission/src/ObreLor.Permission.csproj
+trap 'bash 002_ObreLorPermission/start.sh stop' EXIT
+bash 002_ObreLorPermission/start.sh
 dotnet test tests/Security.Tests.csproj

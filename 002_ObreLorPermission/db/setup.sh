@@ -7,10 +7,6 @@ service postgresql start > /dev/null
 sql() {
     runuser -u postgres -- psql -tAc "$1"
 }
-for i in $(seq 30); do
-    sql "SELECT 1" > /dev/null 2>&1 && break
-    sleep 1
-done
 [ "$(sql "SELECT 1 FROM pg_roles WHERE rolname = 'obrelor'")" = 1 ] || sql "CREATE ROLE obrelor LOGIN PASSWORD 'obrelor'"
 [ "$(sql "SELECT 1 FROM pg_database WHERE datname = 'obrelor'")" = 1 ] || sql "CREATE DATABASE obrelor OWNER obrelor"
 PGPASSWORD=obrelor PGOPTIONS="--client-min-messages=warning" psql -h localhost -U obrelor -d obrelor -q -v ON_ERROR_STOP=1 -f schema.sql

@@ -47,6 +47,10 @@ namespace ObreLor.Permission
 
                 ShowCurrentUserInfo();
 
+                GetPermission();
+
+                GetPermissionByRole();
+
                 GetPermissionScopeBySOA();
 
                 GetPermissionScope();
