@@ -1,3 +1,4 @@
+using System;
 using DotNet.Common.Utilities;
 
 namespace DotNet.Common.DbUtilities
@@ -11,6 +12,21 @@ namespace DotNet.Common.DbUtilities
         public static IDbHelper GetHelper()
         {
             return new PostgreSqlHelper(BaseSystemInfo.DbConnection);
+        }
+
+        // 服务用：新的连接打开后执行，结束时关闭
+        public static T Execute<T>(Func<IDbHelper, T> run)
+        {
+            IDbHelper dbHelper = GetHelper();
+            try
+            {
+                dbHelper.Open();
+                return run(dbHelper);
+            }
+            finally
+            {
+                dbHelper.Close();
+            }
         }
     }
 }

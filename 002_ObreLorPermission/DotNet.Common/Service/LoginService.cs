@@ -12,36 +12,20 @@ namespace DotNet.Common.Service
         // 用户名、密码登录
         public BaseUserInfo UserLogin(BaseUserInfo userInfo, string userName, string password, out string returnStatusCode, out string returnStatusMessage)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                BaseUserInfo returnUserInfo = new BaseUserDao(dbHelper, userInfo).Login(userName, password, userInfo.IPAddress, out returnStatusCode);
-                returnStatusMessage = GetStatusMessage(returnStatusCode);
-                return returnUserInfo;
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            string statusCode = string.Empty;
+            BaseUserInfo returnUserInfo = DbHelperFactory.Execute(dbHelper => new BaseUserDao(dbHelper, userInfo).Login(userName, password, userInfo.IPAddress, out statusCode));
+            returnStatusCode = statusCode;
+            returnStatusMessage = GetStatusMessage(statusCode);
+            return returnUserInfo;
         }
 
         // 以用户主键登录
         public BaseUserInfo LoginBySUID(BaseUserInfo userInfo, string suid, ref string returnStatusCode, ref string returnStatusMessage)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                BaseUserInfo returnUserInfo = new BaseUserDao(dbHelper, userInfo).GetUserInfo(suid, userInfo.IPAddress);
-                returnStatusCode = (returnUserInfo == null ? StatusCode.UserNotFound : StatusCode.OKAdministrator).ToString();
-                returnStatusMessage = GetStatusMessage(returnStatusCode);
-                return returnUserInfo;
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            BaseUserInfo returnUserInfo = DbHelperFactory.Execute(dbHelper => new BaseUserDao(dbHelper, userInfo).GetUserInfo(suid, userInfo.IPAddress));
+            returnStatusCode = (returnUserInfo == null ? StatusCode.UserNotFound : StatusCode.OKAdministrator).ToString();
+            returnStatusMessage = GetStatusMessage(returnStatusCode);
+            return returnUserInfo;
         }
 
         // 状态码的说明

@@ -14,61 +14,25 @@ namespace DotNet.Common.Service
         // 用户是否属于该名称的角色
         public bool IsInRole(BaseUserInfo userInfo, string userID, string roleName)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                return new BaseUserDao(dbHelper, userInfo).IsInRole(userID, roleName);
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            return DbHelperFactory.Execute(dbHelper => new BaseUserDao(dbHelper, userInfo).IsInRole(userID, roleName));
         }
 
         // 用户可使用该权限的组织机构
         public string[] GetOrganizeIDsByPermission(BaseUserInfo userInfo, string userID, string permissionCode)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                return new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetOrganizeIDs(userID, permissionCode);
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            return DbHelperFactory.Execute(dbHelper => new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetOrganizeIDs(userID, permissionCode));
         }
 
         // 用户可使用该权限的角色
         public string[] GetRoleIDsByPermission(BaseUserInfo userInfo, string userID, string permissionCode)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                return new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetRoleIDs(userID, permissionCode);
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            return DbHelperFactory.Execute(dbHelper => new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetRoleIDs(userID, permissionCode));
         }
 
         // 用户可使用该权限的用户
         public string[] GetUserIDsByPermission(BaseUserInfo userInfo, string userID, string permissionCode)
         {
-            IDbHelper dbHelper = DbHelperFactory.GetHelper();
-            try
-            {
-                dbHelper.Open();
-                return new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetUserIDs(userID, permissionCode);
-            }
-            finally
-            {
-                dbHelper.Close();
-            }
+            return DbHelperFactory.Execute(dbHelper => new BaseResourcePermissionScopeDao(dbHelper, userInfo).GetUserIDs(userID, permissionCode));
         }
     }
 }
