@@ -45,12 +45,12 @@ namespace DotNet.Common.Business
         protected string[] GetArray(string sql, IDbDataParameter[] dbParameters)
         {
             DataTable dataTable = this.DbHelper.Fill(sql, dbParameters);
-            string[] ids = new string[dataTable.Rows.Count];
-            for (int i = 0; i < ids.Length; i++)
+            string[] values = new string[dataTable.Rows.Count];
+            for (int i = 0; i < values.Length; i++)
             {
-                ids[i] = dataTable.Rows[i][0].ToString();
+                values[i] = dataTable.Rows[i][0].ToString();
             }
-            return ids;
+            return values;
         }
     }
 }
