@@ -18,10 +18,10 @@ namespace Security.Tests {
 
         [Fact]
         public void PageShowsTheUserItsButtonsAndItsScope() {
-            this.Insert("BaseOrganize", "test-company", "测试公司");
+            this.Insert("BaseOrganize", "test-company", "测试&公司");
             this.Execute(" UPDATE BaseUser SET CompanyID = @P0 WHERE ID = @P1 ", "test-company", "demouser");
             this.Insert("BaseRole", "test-role", "测试角色");
-            this.Insert("BaseUser", "test-user", "testuser", "测试用户", null, null, null, null, 0);
+            this.Insert("BaseUser", "test-user", "testuser", "测试用户", "secret", null, null, null, 0);
             this.Insert("BaseResourcePermissionScope", "BaseUser", "demouser", "test-admin", "BaseOrganize", "test-company");
             this.Insert("BaseResourcePermissionScope", "BaseUser", "demouser", "test-admin", "BaseRole", "test-role");
             this.Insert("BaseResourcePermissionScope", "BaseUser", "demouser", "test-admin", "BaseUser", "test-user");
@@ -29,14 +29,16 @@ namespace Security.Tests {
             string page = GetPage();
             string userInfo = Span(page, "lblUserInfo");
             Assert.Contains("用户的主键：demouser<br>用户名：demouser<br>", userInfo);
-            Assert.Contains("用户的公司名称：测试公司<br>", userInfo);
+            Assert.Contains("用户的公司名称：测试&amp;公司<br>", userInfo);
             Assert.Equal("'test-company'", Span(page, "lblOrganizeIDs"));
-            Assert.Equal("测试公司,", Span(page, "lblOrganize"));
+            Assert.Equal("测试&amp;公司,", Span(page, "lblOrganize"));
             Assert.Contains("@PermissionCode", Span(page, "lblOrganizeSQL"));
             Assert.Equal("'test-role'", Span(page, "lblRoleIDs"));
             Assert.Equal("'test-user'", Span(page, "lblUserIDs"));
             Assert.False(Disabled(page, "btnUserAdd"));
             Assert.True(Disabled(page, "btnUserDelete"));
+            //只有演示用户的密码被置空
+            Assert.Equal("secret", this.Execute(" SELECT UserPassword FROM BaseUser WHERE ID = @P0 ", "test-user").Rows[0][0]);
         }
 
         [Fact]

@@ -82,6 +82,7 @@ namespace ObreLor.Permission
 
         protected override void OnInit(EventArgs e)
         {
+           base.OnInit(e);
            GetParamter();
            if(this.SUID.Length>0)
            {

@@ -68,9 +68,9 @@ namespace ObreLor.Permission
             try
             {
                 DbHelper.Open();
-                // 防止第一次运行出错
-                string sql = " UPDATE " + BaseUserTable.TableName + " SET " + BaseUserTable.FieldUserPassword + " = NULL ";
-                DbHelper.ExecuteNonQuery(sql);
+                // 防止第一次运行出错：演示用户的密码置空
+                string sql = " UPDATE " + BaseUserTable.TableName + " SET " + BaseUserTable.FieldUserPassword + " = NULL WHERE " + BaseUserTable.FieldUserName + " = @UserName ";
+                DbHelper.ExecuteNonQuery(sql, new System.Data.IDbDataParameter[] { DbHelper.MakeParameter("UserName", "demouser") });
                 DbHelper.BeginTransaction();
                 DbHelper.CommitTransaction();
             }
@@ -87,36 +87,41 @@ namespace ObreLor.Permission
         private void ShowCurrentUserInfo()
         {
             lblUserInfo.Text = "用户的主键：" +UserInfo.ID +
-                                "<br>用户名：" + UserInfo.Username +
-                                "<br>姓名：" + UserInfo.Realname +
+                                "<br>用户名：" + Server.HtmlEncode(UserInfo.Username) +
+                                "<br>姓名：" + Server.HtmlEncode(UserInfo.Realname) +
                                 "<br>用户的公司主键：" + UserInfo.CompanyID +
-                                "<br>用户的公司名称：" + UserInfo.CompanyFullName +
+                                "<br>用户的公司名称：" + Server.HtmlEncode(UserInfo.CompanyFullName) +
                                 "<br>用户的部门主键：" + UserInfo.DepartmentID +
-                                "<br>用户的部门名称：" + UserInfo.DepartmentFullName +
+                                "<br>用户的部门名称：" + Server.HtmlEncode(UserInfo.DepartmentFullName) +
                                 "<br>用户的工作组主键：" + UserInfo.WorkgroupID +
-                                "<br>用户的工作组名称：" + UserInfo.WorkgroupFullName + "<br>";
+                                "<br>用户的工作组名称：" + Server.HtmlEncode(UserInfo.WorkgroupFullName) + "<br>";
         }
 
         private void GetPermission()
         {
             DbHelper.Open();
 
-            // 授权判断
-            btnUserAdd.Enabled = IsAuthorized("User.Add");
-            btnUserDelete.Enabled = IsAuthorized("User.Delete");
-            btnUserExport.Enabled = IsAuthorized("User.Export");
-            btnUserImport.Enabled = IsAuthorized("User.Import");
-            btnUserPrint.Enabled = IsAuthorized("User.Print");
-            btnUserUpdate.Enabled = IsAuthorized("User.Update");
+            try
+            {
+                // 授权判断
+                btnUserAdd.Enabled = IsAuthorized("User.Add");
+                btnUserDelete.Enabled = IsAuthorized("User.Delete");
+                btnUserExport.Enabled = IsAuthorized("User.Export");
+                btnUserImport.Enabled = IsAuthorized("User.Import");
+                btnUserPrint.Enabled = IsAuthorized("User.Print");
+                btnUserUpdate.Enabled = IsAuthorized("User.Update");
 
-            btnRoleAdd.Enabled = IsAuthorized("Role.Add");
-            btnRoleDelete.Enabled = IsAuthorized("Role.Delete");
-            btnRoleExport.Enabled = IsAuthorized("Role.Export");
-            btnRoleImport.Enabled = IsAuthorized("Role.Import");
-            btnRolePrint.Enabled = IsAuthorized("Role.Print");
-            btnRoleUpdate.Enabled = IsAuthorized("Role.Update");
-
-            DbHelper.Close();
+                btnRoleAdd.Enabled = IsAuthorized("Role.Add");
+                btnRoleDelete.Enabled = IsAuthorized("Role.Delete");
+                btnRoleExport.Enabled = IsAuthorized("Role.Export");
+                btnRoleImport.Enabled = IsAuthorized("Role.Import");
+                btnRolePrint.Enabled = IsAuthorized("Role.Print");
+                btnRoleUpdate.Enabled = IsAuthorized("Role.Update");
+            }
+            finally
+            {
+                DbHelper.Close();
+            }
         }
 
         private void GetPermissionByRole()
@@ -158,29 +163,35 @@ namespace ObreLor.Permission
         {
             DbHelper.Open();
 
-            string permissionCode = "SystemAdmin";
-            BaseResourcePermissionScopeDao resourcePermissionScopeDao = new BaseResourcePermissionScopeDao(DbHelper, UserInfo);
-            PermissionScope permissionScope = resourcePermissionScopeDao.GetUserPermissionScope(UserInfo.ID, permissionCode);
-            lblOrganizeSQL.Text = resourcePermissionScopeDao.GetOrganizeIDsSql(UserInfo.ID, permissionCode);
-            string[] organizeIDs = resourcePermissionScopeDao.GetOrganizeIDs(UserInfo.ID, permissionCode);
-            lblOrganizeIDs.Text = BaseBusinessLogic.ObjectsToList(organizeIDs);
-
-            // 通过数组显示出名称列表
-            lblOrganize.Text = string.Empty;
-            BaseOrganizeDao organizeDao = new BaseOrganizeDao(DbHelper, UserInfo);
-            foreach (string id in organizeIDs)
+            try
             {
-                lblOrganize.Text = lblOrganize.Text + organizeDao.GetProperty(id, BaseOrganizeTable.FieldFullName) + ",";
+                string permissionCode = "SystemAdmin";
+                BaseResourcePermissionScopeDao resourcePermissionScopeDao = new BaseResourcePermissionScopeDao(DbHelper, UserInfo);
+                PermissionScope permissionScope = resourcePermissionScopeDao.GetUserPermissionScope(UserInfo.ID, permissionCode);
+                lblOrganizeSQL.Text = resourcePermissionScopeDao.GetOrganizeIDsSql(UserInfo.ID, permissionCode);
+                string[] organizeIDs = resourcePermissionScopeDao.GetOrganizeIDs(UserInfo.ID, permissionCode);
+                lblOrganizeIDs.Text = BaseBusinessLogic.ObjectsToList(organizeIDs);
+
+                // 通过数组显示出名称列表
+                lblOrganize.Text = string.Empty;
+                BaseOrganizeDao organizeDao = new BaseOrganizeDao(DbHelper, UserInfo);
+                foreach (string id in organizeIDs)
+                {
+                    lblOrganize.Text = lblOrganize.Text + Server.HtmlEncode(organizeDao.GetProperty(id, BaseOrganizeTable.FieldFullName)) + ",";
+                }
+
+                lblRoleSQL.Text = resourcePermissionScopeDao.GetRoleIDsSql(UserInfo.ID, permissionCode);
+                string[] roleIDs = resourcePermissionScopeDao.GetRoleIDs(UserInfo.ID, permissionCode);
+                lblRoleIDs.Text = BaseBusinessLogic.ObjectsToList(roleIDs);
+
+                lblUserSQL.Text = resourcePermissionScopeDao.GetUserIDsSql(UserInfo.ID, permissionCode);
+                string[] userIDs = resourcePermissionScopeDao.GetUserIDs(UserInfo.ID, permissionCode);
+                lblUserIDs.Text = BaseBusinessLogic.ObjectsToList(userIDs);
             }
-
-            lblRoleSQL.Text = resourcePermissionScopeDao.GetRoleIDsSql(UserInfo.ID, permissionCode);
-            string[] roleIDs = resourcePermissionScopeDao.GetRoleIDs(UserInfo.ID, permissionCode);
-            lblRoleIDs.Text = BaseBusinessLogic.ObjectsToList(roleIDs);
-
-            lblUserSQL.Text = resourcePermissionScopeDao.GetUserIDsSql(UserInfo.ID, permissionCode);
-            string[] userIDs = resourcePermissionScopeDao.GetUserIDs(UserInfo.ID, permissionCode);
-            lblUserIDs.Text = BaseBusinessLogic.ObjectsToList(userIDs);
-            DbHelper.Close();
+            finally
+            {
+                DbHelper.Close();
+            }
         }
     }
 }
