@@ -164,18 +164,18 @@ namespace CodeBuilder {
             // The table name constant carries Description as its trailing comment.
             this.CodeText.AppendLine(" public static String TableName = \"" + tableName + "\"; // " + this.Description);
 
-            XmlNode myXmlNode = this.GetXmlNode(tableName);
+            XmlNode myXmlNode = this.GetXmlNode(this.TableName);
 
             //取得数据表字段列表
             for (int i = 0; i < myXmlNode.ChildNodes[7/*table节点位置*/].ChildNodes.Count; i++) {
                 // Child 7 of the table node holds the columns. For each column, the third child
                 // becomes the constant's name and value, and the second is written after "//". For
                 // example, "UserName" gives Field_UserName = "UserName".
-                string comment = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
+                string code = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
                 string name = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[1].InnerText;               
 
                 //表字段赋值
-                this.CodeText.AppendLine(" public static String Field_" + comment + " = \"" + comment + "\"; // " + name);
+                this.CodeText.AppendLine(" public static String Field_" + code + " = \"" + code + "\"; // " + name);
             }
         }
 
@@ -233,17 +233,17 @@ namespace CodeBuilder {
 
             for(int i=0;i<myXmlNode.ChildNodes[7].ChildNodes.Count;i++){
                 bool isDefault = false;
-                string comment = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
+                string code = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
 
                 for (int j = 0; j < arrayColumn.Length; j++) {
-                    if (arrayColumn[j].Equals(comment)) {
+                    if (arrayColumn[j].Equals(code)) {
                         isDefault = true;
                         break;
                     }
                 }
 
                 if (!isDefault) {
-                    this.CodeText.AppendLine("mySQLBuilder.SetValue(" + this.ClassName + "Table.Field_" + comment + ", my" + this.ClassName + "Entity." + comment + ");");
+                    this.CodeText.AppendLine("mySQLBuilder.SetValue(" + this.ClassName + "Table.Field_" + code + ", my" + this.ClassName + "Entity." + code + ");");
                 }           
             }          
         }
@@ -252,13 +252,13 @@ namespace CodeBuilder {
         private void GetCodeEntityColumn(XmlNode myXmlNode) {
            
             for (int i = 0; i < myXmlNode.ChildNodes[7].ChildNodes.Count; i++) {
-                string comment = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
+                string code = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
                 string name = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[1].InnerText;
                 // Lowers the first letter for the backing field, so "UserName" gives "userName".
                 // An empty column name throws here. "ID" is special-cased so it becomes "id"
                 // rather than "iD".
-                string field = comment.Substring(0, 1).ToLower() + comment.Substring(1);
-                if (comment.Equals("ID")) {
+                string field = code.Substring(0, 1).ToLower() + code.Substring(1);
+                if (code.Equals("ID")) {
                     field = "id";
                 }
                
@@ -268,7 +268,7 @@ namespace CodeBuilder {
                 this.CodeText.AppendLine("/// <summary>");
                 this.CodeText.AppendLine("/// " + name);
                 this.CodeText.AppendLine("/// </summary>");
-                this.CodeText.AppendLine("public string " + comment);
+                this.CodeText.AppendLine("public string " + code);
                 this.CodeText.AppendLine("{");
                 this.CodeText.AppendLine("get");
                 this.CodeText.AppendLine("{");
@@ -289,12 +289,11 @@ namespace CodeBuilder {
             string table = this.ClassName + "Table";
             //取得数据表字段列表
             for (int i = 0; i < myXmlNode.ChildNodes[7].ChildNodes.Count; i++) {
-                string comment = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
-                string name = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[1].InnerText;
+                string code = myXmlNode.ChildNodes[7].ChildNodes[i].ChildNodes[2].InnerText;
                
                 // Every column is read through ConvertToString, matching the string properties
                 // emitted by GetCodeEntityColumn.
-                this.CodeText.AppendLine(" this." + comment + " = BaseBusinessLogic.Instance.ConvertToString(myDataRow[" + table + ".Field_" + comment + "]);");
+                this.CodeText.AppendLine(" this." + code + " = BaseBusinessLogic.Instance.ConvertToString(myDataRow[" + table + ".Field_" + code + "]);");
             }
             this.CodeText.AppendLine("return this;");
             this.CodeText.AppendLine("}");
@@ -410,8 +409,7 @@ namespace CodeBuilder {
             this.GetCodeRemark();
             this.GetCodeClassName();
             this.GetCodeEntityClass();
-            string tableName = this.TableName;
-            XmlNode myXmlNode = this.GetXmlNode(tableName);
+            XmlNode myXmlNode = this.GetXmlNode(this.TableName);
             this.GetCodeEntity(myXmlNode);
             this.GetCodeEntityColumn(myXmlNode);
             this.GetCodeEnd();
@@ -425,8 +423,7 @@ namespace CodeBuilder {
             this.GetCodeNamespace("Persistence");
             this.GetCodeRemark();
             this.GetCodeClassName(true);
-            string tableName = this.TableName;
-            XmlNode myXmlNode = this.GetXmlNode(tableName);
+            XmlNode myXmlNode = this.GetXmlNode(this.TableName);
             this.GetCodeClassDao(myXmlNode);
             this.GetCodeEnd();
             return this.CodeText.ToString();
