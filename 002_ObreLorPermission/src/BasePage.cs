@@ -379,9 +379,7 @@ namespace ObreLor.Permission
             {
                 httpCookie.Values["CurrentPassword"] = paramPassword;
             }
-            DateTime dtNow = DateTime.Now;
-            TimeSpan tsMinute = new TimeSpan(30, 0, 0, 0);
-            httpCookie.Expires = dtNow + tsMinute;
+            httpCookie.Expires = DateTime.Now + new TimeSpan(30, 0, 0, 0);
             Response.Cookies.Add(httpCookie);
         }
 
@@ -595,7 +593,6 @@ namespace ObreLor.Permission
             {
                 if (this.Page.Request.Files[i].ContentLength > 0)
                 {
-                    string serverName = Server.HtmlEncode(System.IO.Path.GetFileName(this.Page.Request.Files[i].FileName));
                     returnFileName = UpLoadFile(categoryID, objectID, this.Page.Request.Files[i], ref upLoadDirectory, false);
                 }
             }
