@@ -164,7 +164,7 @@ namespace CodeBuilder {
             // The table name constant carries Description as its trailing comment.
             this.CodeText.AppendLine(" public static String TableName = \"" + tableName + "\"; // " + this.Description);
 
-            XmlNode myXmlNode = this.GetXmlNode(this.TableName);
+            XmlNode myXmlNode = this.GetXmlNode(tableName);
 
             //取得数据表字段列表
             for (int i = 0; i < myXmlNode.ChildNodes[7/*table节点位置*/].ChildNodes.Count; i++) {
