@@ -25,6 +25,8 @@ if [ -n "$missing" ]; then
     DEBIAN_FRONTEND=noninteractive apt-get install -y $missing
 fi
 
+# 服务未运行时，删去上次被强行结束的 PostgreSQL 留下的套接字锁文件，它会挡住启动
+service postgresql status > /dev/null || rm -f /var/run/postgresql/.s.PGSQL.*.lock
 service postgresql start > /dev/null
 [ "$(runuser -u postgres -- psql -tAc "SELECT 1 FROM pg_database WHERE datname = 'obrelor'")" = 1 ] || bash db/setup.sh
 dotnet build src/ObreLor.Permission.csproj

@@ -3,6 +3,8 @@
 set -e
 cd "$(dirname "$0")"
 
+# 服务未运行时，删去上次被强行结束的 PostgreSQL 留下的套接字锁文件，它会挡住启动
+service postgresql status > /dev/null || rm -f /var/run/postgresql/.s.PGSQL.*.lock
 service postgresql start > /dev/null
 sql() {
     runuser -u postgres -- psql -tAc "$1"
